@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Currently does nothing.
+/// </summary>
+public class LoopManager : MonoBehaviour
+{
+
+    void Awake()
+    {
+    }
+}
