@@ -4,6 +4,16 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
+/// The menu state the game starts in (Home is the same state) and the battle.
+/// </summary>
+public enum GameModel
+{
+    UILevel,
+    Home = UILevel,
+    LevelBattle,
+}
+
+/// <summary>
 /// One level entry: its index, whether it is cleared, and whether it is locked.
 /// </summary>
 public class MlevelItem

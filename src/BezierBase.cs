@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Bezier curve component that BaseBall looks up on its object.
+/// </summary>
+public class BezierBase : MonoBehaviour
+{
+}

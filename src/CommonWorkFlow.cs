@@ -1,0 +1,7 @@
+/// <summary>
+/// Shared delegate types of the game's work flow.
+/// </summary>
+public class CommonWorkFlow
+{
+    public delegate void Callback();
+}
