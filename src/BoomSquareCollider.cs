@@ -36,8 +36,15 @@ public class BoomSquareCollider : ChunkCollider
 
 	}
 
+	// Hits each square on the cells around this one, as BarCollider hits a row.
 	void ExpChunk ()
 	{
+		foreach (ChunkCollider chunk in GameController._instance.mapRoot.BaseColliders) {
+			if (chunk.colliderType == ColliderType.square && chunk.gameObject.activeSelf && !chunk.isDestory
+				&& Vector3.Distance (chunk.transform.localPosition, transform.localPosition) < 1.5f) {
+				chunk.OnRaycast (1);
+			}
+		}
 	}
 
 	public override void HideThisCollider ()
