@@ -129,19 +129,18 @@ public class SoundManager : MonoBehaviour {
 
     public void PlayPropHeartAudio()
     {
-        propAudio.clip = propClip;
-        propAudio.Play();
-    }
-
-    public void PlayPropAudio()
-    {
         propHeartAudio.clip = propHearyClip;
         propHeartAudio.Play();
     }
 
+    public void PlayPropAudio()
+    {
+        propAudio.clip = propClip;
+        propAudio.Play();
+    }
+
     /// <summary>
-    /// 1 disables the listed sources and 0 enables them; any other value changes nothing. The
-    /// panel-change source is not in either list.
+    /// 1 disables every effect source and 0 enables them; any other value changes nothing.
     /// </summary>
     public void PlayOrStopSoundAudio(int index)
     {
@@ -152,6 +151,8 @@ public class SoundManager : MonoBehaviour {
             rewardAudio.enabled = false;
             lostAudio.enabled = false;
             propAudio.enabled = false;
+            propHeartAudio.enabled = false;
+            ChangePanelAudio.enabled = false;
         }
         else if(index == 0)
         {
@@ -160,6 +161,8 @@ public class SoundManager : MonoBehaviour {
             rewardAudio.enabled = true;
             lostAudio.enabled = true;
             propAudio.enabled = true;
+            propHeartAudio.enabled = true;
+            ChangePanelAudio.enabled = true;
         }
     }
 }

@@ -58,7 +58,7 @@ public class UIMain : BaseView
     public void OnHCTweenForMain(int index)
     {
         TopBox.transform.position = TopBox.Form;
-        BottomBox.transform.position = TopBox.Form;
+        BottomBox.transform.position = BottomBox.Form;
 
 
         TopBox.PlayForward();

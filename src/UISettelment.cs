@@ -171,10 +171,21 @@ public class UISettelment : BaseView
     }
     public void OnHCTweenForSuccess(int index)
     {
-
+        foreach (HCTweenRectTranPosition hct in successHCT)
+        {
+            hct.transform.position = hct.Form;
+            if (index == 1)
+            {
+                hct.PlayForward();
+            }
+        }
     }
     public void OnHCTweenForFail(int index)
     {
-
+        failHCT.transform.position = failHCT.Form;
+        if (index == 1)
+        {
+            failHCT.PlayForward();
+        }
     }
 }

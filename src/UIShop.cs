@@ -62,6 +62,14 @@ public class UIShop : BaseView
     }
     public void OnHCTweenForShop(int index)
     {
+        foreach (HCTweenRectTranPosition hct in item)
+        {
+            hct.transform.position = hct.Form;
+            if (index == 1)
+            {
+                hct.PlayForward();
+            }
+        }
     }
     void BuyShopItem(int index)
     {
