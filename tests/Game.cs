@@ -148,11 +148,11 @@ static class Game
     }
 
     /// <summary>
-    /// A box that has just started its slide-in is still above To (Form is 10 above it) and lands on To.
+    /// A box that has just started its slide-in is between its Form (10 above To) and To, then lands on To.
     /// </summary>
     public static void AssertSlides(HCTweenRectTranPosition hct)
     {
-        Assert.True(hct.transform.position.y > hct.To.y + 1);
+        Assert.InRange(hct.transform.position.y, hct.To.y + 1, hct.Form.y + 0.01f);
         Player.Wait(0.5f);
         Assert.Equal(hct.To, hct.transform.position);
     }

@@ -68,7 +68,8 @@ public class PanelTests
         Assert.False(Game.PieceAt(2.5f, 3.94f).isDestory);
         Assert.Equal(pieceObjects, Engine.Objects.Count(go => go != null && go.GetComponent<ChunkCollider>() != null));
 
-        Game.Do("click PauseButton", "click BackHomeButton", "wait 0.3");
+        Game.Do("click PauseButton", "click BackHomeButton");
+        Game.AssertSlides(Game.Find("UIMain/BottomBox").GetComponent<HCTweenRectTranPosition>());
         Assert.Equal(new[] { "UIMain" }, Game.OpenPanels());
         Assert.False(mGameData.OnBattle);
         Assert.Equal(16, Game.Pieces().Count);
