@@ -174,8 +174,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
         public void SetParent(Transform p) => SetParent(p, true);
