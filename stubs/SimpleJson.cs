@@ -68,7 +68,7 @@ namespace SimpleJson
             }
         }
 
-        public static string SerializeObject(object value)
+        internal static string SerializeObject(object value)
         {
             using (MemoryStream stream = new MemoryStream())
             {

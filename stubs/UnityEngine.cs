@@ -93,7 +93,7 @@ namespace UnityEngine
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
 
-        // An active object by name, or by a path "a/b" (a leading '/' means a root).
+        // An active object by name, or by a path "a/b".
         public static GameObject Find(string name)
         {
             string[] parts = name.Split('/');
@@ -103,7 +103,7 @@ namespace UnityEngine
                 Transform t = go.transform;
                 int i = parts.Length - 1;
                 for (; i >= 0 && t is not null && t.go._name == parts[i]; i--) t = t.parentT;
-                if (i < 0 || (i == 0 && parts[0] == "" && t is null)) return go;
+                if (i < 0) return go;
             }
             return null;
         }
@@ -218,11 +218,10 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool done, atEndOfFrame;
         internal int frame;
         internal float until;
-        internal Coroutine waitFor;
 
         internal Coroutine() { }
     }
@@ -566,7 +565,7 @@ namespace UnityEngine
                 return null;
             }
             var co = new Coroutine { owner = mb };
-            co.stack.Push(routine);
+            co.routine = routine;
             mb.routines ??= new List<Coroutine>();
             mb.routines.RemoveAll(c => c.done);
             mb.routines.Add(co);
@@ -586,30 +585,14 @@ namespace UnityEngine
         static void Step(Coroutine co)
         {
             co.atEndOfFrame = false;
-            co.waitFor = null;
             co.until = float.NegativeInfinity;
             co.frame = frameCount + 1;
-            while (true)
-            {
-                IEnumerator top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogError(e); co.done = true; return; }
-                if (!more)
-                {
-                    co.stack.Pop();
-                    if (co.stack.Count == 0) { co.done = true; return; }
-                    continue;
-                }
-                switch (top.Current)
-                {
-                    case WaitForSeconds w: co.until = Time.time + w.seconds; return;
-                    case WaitForEndOfFrame: co.atEndOfFrame = true; return;
-                    case Coroutine c: co.waitFor = c; return;
-                    case IEnumerator nested: co.stack.Push(nested); continue;
-                    default: return;
-                }
-            }
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { Debug.LogError(e); co.done = true; return; }
+            if (!more) co.done = true;
+            else if (co.routine.Current is WaitForSeconds w) co.until = Time.time + w.seconds;
+            else if (co.routine.Current is WaitForEndOfFrame) co.atEndOfFrame = true;
         }
 
         static void RunCoroutines(bool endOfFrame)
@@ -620,7 +603,7 @@ namespace UnityEngine
                 if (co.done) continue;
                 if (co.owner.destroyed || !co.owner.go.activeInHierarchy) { co.done = true; continue; }
                 bool ready = endOfFrame ? co.atEndOfFrame
-                    : !co.atEndOfFrame && frameCount >= co.frame && Time.time >= co.until && (co.waitFor == null || co.waitFor.done);
+                    : !co.atEndOfFrame && frameCount >= co.frame && Time.time >= co.until;
                 if (ready) Step(co);
             }
         }
