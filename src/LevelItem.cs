@@ -57,7 +57,7 @@ public class LevelItem : MonoBehaviour
     {
         SoundManager.Instance.PlayClickButtonAudio();
 
-        PanelManager.instance.uIMusic.InitMusic();
+        PanelManager.instance.uiMain.InitMusic();
 
         GameController._instance.pm.CloseCurrentPanel();
 

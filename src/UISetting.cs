@@ -93,6 +93,7 @@ public class UISetting : BaseView
         GameController._instance.pm.CloseCurrentPanel();
         GameController._instance.OpenUIMain();
         PanelManager.instance.uiMain.OnHCTweenForMain(1);
+        PanelManager.instance.uiMain.InitMusic();
         mGameData.OnBattle = false;
         // Going home also clears the square count.
         mGameData.currentSquareCount = 0;

@@ -166,5 +166,11 @@ public class PanelTests
         Game.SetWeights(1, 0, 0, 0);
         Game.DropProp(2.5f);
         Assert.Contains(sources, s => s.playedClip != null && s.playedClip.name == "SoundClip/Prop2");
+
+        Game.Do("click PauseButton", "click BackHomeButton", "wait 2", "click LevelSelectButton", "wait 0.5");
+        Game.Do("click UIMusic/Music", "click UnLock", "wait 0.3");
+        Assert.All(sources, s => Assert.False(s.enabled));
+        Assert.False(Game.Find("UIMusic/Music/Close").activeSelf);
+        Assert.False(Game.Find("UIMain/BottomBox/Music/Close").activeSelf);
     }
 }
