@@ -344,19 +344,23 @@ public class MapRoot : MonoBehaviour
             // Returned props are parked 2 units below and left of PropPool on each axis.
             propAddtionList[i].StopMoveing(PropPool.position + Vector3.one * -2f);
         }
+        propAddtionList.Clear();
         for (int i = 0; i < propScatteringList.Count; i++)
         {
             propScatteringQueue.Enqueue(propScatteringList[i]);
             propScatteringList[i].StopMoveing(PropPool.position + Vector3.one * -2f);
         }
+        propScatteringList.Clear();
         for (int i = 0; i < propSplitingList.Count; i++)
         {
             propSplitingQueue.Enqueue(propSplitingList[i]);
             propSplitingList[i].StopMoveing(PropPool.position + Vector3.one * -2f);
         }
-        // Pending effects are dropped without running, so the CurrentSequence decrements they
-        // would have made never happen.
+        propSplitingList.Clear();
+        // Pending effects are dropped without running; with every prop back in its pool no slot
+        // stays taken.
         propC_DeleateQueue.Clear();
+        CurrentSequence = 0;
     }
 
     void Update()

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -81,10 +83,13 @@ public class RoundTests
     public void LosingEveryBallCostsALifeAndTheLastShowsTheFailPanel()
     {
         Game.StartLevel(1);
+        Game.SetWeights(0, 1, 0, 0);
+        Game.Map.OnCreateProp(new Vector3(1, 5, 0));
         Game.Launch();
         Game.LoseBalls();
 
         Assert.Equal(1, mGameData.currentLives);
+        Assert.Equal(0, Game.Map.CurrentSequence);
         Assert.False(Game.Gun.isShooting);
         Assert.True(Game.Paddle.position + Vector3.up * 0.14f == Game.Gun._WorldBallsPool.Single().transform.position);
 
@@ -98,6 +103,8 @@ public class RoundTests
         Assert.Equal(2, mGameData.currentLives);
         Assert.Contains("FailLevel:Level-1", Umeng.Analytics.Calls);
         Game.AssertSlides(Game.Pm.uISettelment.failHCT);
+        var pool = (Queue<AdditionCollider>)typeof(MapRoot).GetField("propScatteringQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.Map);
+        Assert.Equal(10, pool.Count);
     }
 
     [Fact]
