@@ -56,6 +56,7 @@ public class BaseBall : MonoBehaviour
 
     private Color hightColor;
     private Color DefineColor;
+    private Vector3 DefineScale;
 
     private Vector3 RefPoint;       // 最近的一个反射点
 
@@ -116,6 +117,7 @@ public class BaseBall : MonoBehaviour
         DistanceBetweenRays = mcollider.bounds.extents.x / (NumOfRays-1);
 
         DefineColor = sprite.color;
+        DefineScale = sprite.transform.localScale;
         hightColor = new Color(1, 0.84705883f, 0.8627451f, 1);
 
     }
@@ -161,6 +163,10 @@ public class BaseBall : MonoBehaviour
     }
     public void RemoveDoubleBuff()
     {
+        Attack = 1;
+        sprite.transform.localScale = DefineScale;
+        sprite.color = DefineColor;
+        IsHasDoubleBuff = false;
         goMoveing = false;
         SetMove2placement(false);
         isDestory = false;

@@ -16,6 +16,7 @@ public class RigdiBall : MonoBehaviour
 
     private Color hightColor;
     private Color DefineColor;
+    private Vector3 DefineScale;
 
     private Vector3 RefPoint;       // 最近的一个反射点
 
@@ -86,6 +87,7 @@ public class RigdiBall : MonoBehaviour
         mcollider = GetComponent<Collider2D>();
         _rigidbody = GetComponent<Rigidbody2D>();
         DefineColor = sprite.color;
+        DefineScale = sprite.transform.localScale;
         hightColor = new Color(1, 0.84705883f, 0.8627451f, 1);
         totalCollider = mcollider;
     }
@@ -128,6 +130,10 @@ public class RigdiBall : MonoBehaviour
     }
     public void RemoveDoubleBuff()
     {
+        Attack = 1;
+        sprite.transform.localScale = DefineScale;
+        sprite.color = DefineColor;
+        IsHasDoubleBuff = false;
         goMoveing = false;
         SetMove2placement(false);
         isDestory = false;
