@@ -144,7 +144,7 @@ public class BBGun : MonoBehaviour
         }
         else
         {
-            GameObject ball = Instantiate(BallPerfabs, pos, Quaternion.identity) as GameObject;
+            GameObject ball = Instantiate(BallPerfabs, pos, Quaternion.identity);
             ball.transform.parent = balllistTran;
             ball.transform.localScale = Vector3.one * BallSize;
             rigidBall = ball.GetComponent<RigdiBall>();
@@ -171,7 +171,7 @@ public class BBGun : MonoBehaviour
         }
         else
         {
-            GameObject ball = Instantiate(BallPerfabs, pos, Quaternion.identity) as GameObject;
+            GameObject ball = Instantiate(BallPerfabs, pos, Quaternion.identity);
             ball.transform.parent = balllistTran;
             ball.transform.localScale = Vector3.one * BallSize;
             rigidBall = ball.GetComponent<RigdiBall>();
@@ -191,7 +191,7 @@ public class BBGun : MonoBehaviour
     public RigdiBall NewBall(Vector3 pos)
     {
         RigdiBall rigidBall;
-        GameObject ball = Instantiate(BallPerfabs, pos, Quaternion.identity) as GameObject;
+        GameObject ball = Instantiate(BallPerfabs, pos, Quaternion.identity);
         ball.transform.parent = balllistTran;
         ball.transform.localScale = Vector3.one * BallSize;
         rigidBall = ball.GetComponent<RigdiBall>();
@@ -222,7 +222,7 @@ public class BBGun : MonoBehaviour
 
     public void AddBall() // 升级最开始获得增加球的数量
     {
-        GameObject ball = Instantiate(BallPerfabs, mGameData.dropPoint, Quaternion.identity) as GameObject;
+        GameObject ball = Instantiate(BallPerfabs, mGameData.dropPoint, Quaternion.identity);
         ball.transform.parent = balllistTran;
         ball.transform.position = mGameData.dropPoint;
         ball.transform.localScale = Vector3.one * BallSize;

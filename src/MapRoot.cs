@@ -112,7 +112,7 @@ public class MapRoot : MonoBehaviour
         //初始化道具
         for (int i = 0; i < 10; i++)
         {
-            GameObject go = GameObject.Instantiate(AddHeardObj, PropPool) as GameObject;
+            GameObject go = GameObject.Instantiate(AddHeardObj, PropPool);
             // Pooled props wait at (-4,-4,-4), away from the play area.
             go.transform.position = Vector3.one * -4f;
             propAddtionQueue.Enqueue(go.GetComponent<AdditionCollider>());
@@ -122,7 +122,7 @@ public class MapRoot : MonoBehaviour
 
         for (int i = 0; i < 10; i++)
         {
-            GameObject go = GameObject.Instantiate(ScatteringObj, PropPool) as GameObject;
+            GameObject go = GameObject.Instantiate(ScatteringObj, PropPool);
             go.transform.position = Vector3.one * -4f;
             propScatteringQueue.Enqueue(go.GetComponent<AdditionCollider>());
         }
@@ -130,7 +130,7 @@ public class MapRoot : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         for (int i = 0; i < 10; i++)
         {
-            GameObject go = GameObject.Instantiate(SplitingObj, PropPool) as GameObject;
+            GameObject go = GameObject.Instantiate(SplitingObj, PropPool);
             go.transform.position = Vector3.one * -4f;
             propSplitingQueue.Enqueue(go.GetComponent<AdditionCollider>());
         }
@@ -307,7 +307,7 @@ public class MapRoot : MonoBehaviour
         else
         {
             // An empty pool grows by one new instance rather than skipping the drop.
-            GameObject tempGo = GameObject.Instantiate(_Cobj, PropPool) as GameObject;
+            GameObject tempGo = GameObject.Instantiate(_Cobj, PropPool);
             go = tempGo.GetComponent<AdditionCollider>();
         }
         go.transform.SetParent(PropPool, false);
