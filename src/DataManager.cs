@@ -41,7 +41,6 @@ public class DataManager : MonoBehaviour
         if (mGameData.DBJdata.ContainsKey(mGameData.currentLevel.ToString()))
         {
             // An existing level entry is left unchanged, but the whole store is still rewritten.
-            JsonObject tempObj1 = mGameData.DBJdata.GetJsonObject(mGameData.currentLevel.ToString());
         }
         else
         {
@@ -62,8 +61,7 @@ public class DataManager : MonoBehaviour
             for (int i = 0; i < _LevelItems.Count; i++)
             {
                 JsonObject jsonObject = new JsonObject();
-                int ID = 0;int MaxLevel = 0;
-                ID = _LevelItems[i].ID;MaxLevel = mGameData.currentLevel;
+                int ID = _LevelItems[i].ID;
                 mGameData.MaxLevel = 0;
                 jsonObject.Add("ID", ID);
                 if (_LevelItems[i].ID == 0)
@@ -177,17 +175,13 @@ public class DataManager : MonoBehaviour
     public static void AddPropNum(int ID, int AddNum)
     {
         // Throws if the ID was never loaded. Nothing prevents a count from going below zero.
-        int tempPriceCount = mGameData.DBPropNums[ID.ToString()];
-        tempPriceCount += AddNum;
-        mGameData.DBPropNums[ID.ToString()] = tempPriceCount;
+        mGameData.DBPropNums[ID.ToString()] += AddNum;
         SavePlayerData();
     }
 
-    public static void ReducePropNum(int ID, int AddNum)
+    public static void ReducePropNum(int ID, int ReduceNum)
     {
-        int tempPriceCount = mGameData.DBPropNums[ID.ToString()];
-        tempPriceCount -= AddNum;
-        mGameData.DBPropNums[ID.ToString()] = tempPriceCount;
+        mGameData.DBPropNums[ID.ToString()] -= ReduceNum;
         SavePlayerData();
     }
 
