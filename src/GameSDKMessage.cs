@@ -18,8 +18,8 @@ public class GameSDKMessage : MonoBehaviour
     {
         // Works only on Android; on other platforms the Java bridge call fails.
         AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jj = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-        jj.Call(Funcname, args);
+        AndroidJavaObject activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        activity.Call(Funcname, args);
     }
 
     void InitGamekeyValue(string msg)

@@ -476,14 +476,14 @@ public class MapRoot : MonoBehaviour
     {
         // The config text is split on '%'. Part 1 is parsed as JSON and part 2 is the level
         // layout, so the file needs at least three parts.
-        byte[] Ttbytes = Resources.Load<TextAsset>("config/StartSceen").bytes;
-        string str = System.Text.Encoding.Default.GetString(Ttbytes);
-        string[] strss = str.Split('%');
+        byte[] bytes = Resources.Load<TextAsset>("config/StartSceen").bytes;
+        string str = System.Text.Encoding.Default.GetString(bytes);
+        string[] parts = str.Split('%');
 
-        SimpleJson.JsonObject jsonObject = SimpleJson.SimpleJson.DeserializeObject<SimpleJson.JsonObject>(strss[1]);
+        SimpleJson.JsonObject jsonObject = SimpleJson.SimpleJson.DeserializeObject<SimpleJson.JsonObject>(parts[1]);
         yield return new WaitForSeconds(0.05f);
         isLoadingFinish = false;
-        levelBuilder.LoadLevelUsingStr(strss[2], () =>
+        levelBuilder.LoadLevelUsingStr(parts[2], () =>
         {
             _baseColliders = levelBuilder._AllChunkSqueue;
             CreateBall();

@@ -190,8 +190,8 @@ public class RigdiBall : MonoBehaviour
         {
             _rigidbody.velocity = Vector2.zero;
             _rigidbody.isKinematic = true;
-            Vector2 a = transform.position;
-            if (a != mGameData.dropPoint)
+            Vector2 ballPos = transform.position;
+            if (ballPos != mGameData.dropPoint)
             {
                 transform.position = Vector3.Lerp(transform.position, mGameData.dropPoint, Time.deltaTime * 20);
                 if (transform.position == new Vector3(mGameData.dropPoint.x,mGameData.dropPoint.y,0))
